@@ -217,23 +217,26 @@ namespace C1.Win.C1ReportDesigner
             }
         }
 
-        /// <summary>Draws the subreport's fields in small, one section under another.</summary>
+        /// <summary>Draws the subreport's fields in small within the field, its sections that hold fields one under another.</summary>
         private void DrawSubreport(Graphics g, C1Report.C1Report sub, RectangleF r)
         {
             float k = PixelsPerTwip / 2;
             float y = r.Y;
-            foreach (Section s in sub.Sections)
+            System.Drawing.Drawing2D.GraphicsState state = g.Save();
+            g.IntersectClip(r);
+            foreach (Section s in sub.Sections.Where(s => s.Fields.Count > 0))
             {
                 foreach (Field f in s.Fields)
                     ReportDocument.DrawField(g, f, new RectangleF(r.X + (float)(f.Left * k), y + (float)(f.Top * k), (float)(f.Width * k), (float)(f.Height * k)), k, _zoom / 2);
                 y += (float)(s.Height * k);
             }
+            g.Restore(state);
             g.DrawRectangle(Pens.DarkGray, r.X, r.Y, r.Width, r.Height);
         }
 
         private double Snap(double v)
         {
-            return Grid.Snap ? SnapAlways(v) : v;
+            return Grid.Snap ? SnapAlways(v) : Math.Round(v);
         }
 
         private double SnapAlways(double v)

@@ -230,8 +230,10 @@ namespace C1.Win.C1Ribbon
 
         public RibbonItemCollection Items { get; private set; }
 
+        /// <summary>Opens the drop-down as a user's click on the arrow would, closing it first if it is open.</summary>
         public void PerformDropDown()
         {
+            ((ToolStripDropDownItem)Item).HideDropDown();
             ((ToolStripDropDownItem)Item).ShowDropDown();
         }
     }

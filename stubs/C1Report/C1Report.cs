@@ -33,6 +33,7 @@ namespace C1.C1Report
         public Layout Layout { get; private set; }
 
         /// <summary>The print document, its page settings taken from the Layout.</summary>
+        [Browsable(false)]
         public PrintDocument Document
         {
             get
