@@ -64,7 +64,7 @@ namespace C1.C1Report
         internal double PrintableHeight()
         {
             PageSettings ps = ApplyLayout(DefaultPageSettings);
-            return (ps.Bounds.Height - ps.Margins.Top - ps.Margins.Bottom) * 14.4;
+            return ((ps.Landscape ? ps.PaperSize.Width : ps.PaperSize.Height) - ps.Margins.Top - ps.Margins.Bottom) * 14.4;
         }
 
         internal PageSettings ApplyLayout(PageSettings ps)
