@@ -154,7 +154,7 @@ namespace C1.Win.C1ReportDesigner
             get { return Math.Max(9360, _report.Fields.Cast<Field>().Select(f => f.Left + f.Width + 720).DefaultIfEmpty(0).Max()); }
         }
 
-        /// <summary>Grid settings changed from outside take effect on the next paint.</summary>
+        /// <summary>Sizes the scroll area to the report at the zoom, and repaints: grid settings changed from outside show then.</summary>
         public void Repaint()
         {
             if (_report != null)

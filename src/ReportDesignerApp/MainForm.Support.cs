@@ -119,7 +119,6 @@ namespace ReportDesignerApp
         internal void SetDirty()
         {
             _dirty = true;
-            _designer.Repaint();
             _propGrid.Refresh();
             UpdateUI();
         }
@@ -218,9 +217,11 @@ namespace ReportDesignerApp
                 _designer.SelectedFields = new[] { (Field)lbFields.SelectedItem };
         }
 
+        /// <summary>Puts the report's and the window's state back on the title, the ribbon and the design surface.</summary>
         private void UpdateUI()
         {
             Text = "Report Designer - " + _designer.Report.ReportName + (_dirty ? " *" : "");
+            _designer.Repaint();
             UpdateCommands(true);
             UpdateUITools(true);
             UpdateUIGrid(true);
@@ -260,7 +261,6 @@ namespace ReportDesignerApp
             rbtnShowGrid.Pressed = enable && _designer.Grid.Visible;
             rbtnLockFields.Pressed = enable && _designer.Locked;
             rbtnShowSubreport.Pressed = enable && _designer.ShowSubreportContent;
-            _designer.Repaint();
         }
 
         /// <summary>Shows the font and colours of the first selected field.</summary>
@@ -319,15 +319,21 @@ namespace ReportDesignerApp
             form.Show(this);
         }
 
-        private void SetFont(Func<Font, Font> change)
+        /// <summary>Changes each selected field, the state saved once before, and marks the report changed.</summary>
+        private void ChangeSelectedFields(Action<Field> change)
         {
             Field[] fields = _designer.SelectedFields;
             if (fields.Length == 0)
                 return;
             _designer.UndoStack.SaveState();
             foreach (Field f in fields)
-                f.Font = new FontHolder(change(f.Font.Font));
+                change(f);
             SetDirty();
+        }
+
+        private void SetFont(Func<Font, Font> change)
+        {
+            ChangeSelectedFields(f => f.Font = new FontHolder(change(f.Font.Font)));
         }
 
         private void DoSetFontName()
@@ -344,24 +350,13 @@ namespace ReportDesignerApp
 
         private void DoFontStyle(RibbonItem item)
         {
-            if (item == rbtnTextColor && _designer.SelectedFields.Length > 0)
-            {
-                _designer.UndoStack.SaveState();
-                foreach (Field f in _designer.SelectedFields)
-                    f.ForeColor = rbtnTextColor.Color;
-                SetDirty();
-            }
+            if (item == rbtnTextColor)
+                ChangeSelectedFields(f => f.ForeColor = rbtnTextColor.Color);
         }
 
         private void DoSetBackColor()
         {
-            if (_designer.SelectedFields.Length > 0)
-            {
-                _designer.UndoStack.SaveState();
-                foreach (Field f in _designer.SelectedFields)
-                    f.BackColor = rbtnFillColor.Color;
-                SetDirty();
-            }
+            ChangeSelectedFields(f => f.BackColor = rbtnFillColor.Color);
         }
 
         // ISite, for the property grid's editors
