@@ -5,7 +5,7 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 pkgs="mono-devel libmono-system-windows-forms4.0-cil libmono-system-design4.0-cil xvfb xauth cups-daemon cups-client printer-driver-cups-pdf"
-if dpkg-query -W -f='${Status}\n' $pkgs 2>&1 | grep -qv '^install ok installed'; then
+if (dpkg-query -W -f='${Status}\n' $pkgs 2>&1 || true) | grep -qv '^install ok installed'; then
     apt-get update -qq
     DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $pkgs
 fi
