@@ -369,8 +369,9 @@ namespace C1.Win.C1Ribbon
         {
             Bitmap b = new Bitmap(16, 16);
             using (Graphics g = Graphics.FromImage(b))
+            using (Brush brush = new SolidBrush(c.A == 0 ? Color.White : c))
             {
-                g.FillRectangle(c.A == 0 ? Brushes.White : new SolidBrush(c), 0, 0, 15, 15);
+                g.FillRectangle(brush, 0, 0, 15, 15);
                 g.DrawRectangle(Pens.Gray, 0, 0, 15, 15);
             }
             return b;
