@@ -293,6 +293,8 @@ public class MainFormTests
             Assert.Equal(new object[] { 0.75, ZoomModeEnum.Custom, 1.5f }, new object[] { f._preview.ZoomFactor, f._preview.ZoomMode, f._designer.ZoomFactor });
             f.rbtnZoomFitToWindow.PerformClick();
             Assert.Equal(ZoomModeEnum.PageWidth, f._preview.ZoomMode);
+            f.rbtnZoomOnePage.PerformClick();
+            Assert.Equal(new object[] { ZoomModeEnum.WholePage, false }, new object[] { f._preview.ZoomMode, f._preview.Continuous });
             foreach (var v in new[] { (f.rbtnZoomOnePage, 1, 1), (f.rbtnZoomTwoPages, 2, 1), (f.rbtnZoomFourPages, 2, 2),
                                       (f.rbtnZoomEightPages, 4, 2), (f.rbtnZoomTwelvePages, 4, 3) })
             {

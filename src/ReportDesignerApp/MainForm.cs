@@ -409,11 +409,11 @@ namespace ReportDesignerApp
                 // together rather than one by one.
                 using (new C1PreviewPane.LayoutSection(_preview))
                 {
-                    _preview.Continuous = true;
+                    _preview.Continuous = false;
                     _preview.PageLayout = PageLayoutEnum.Single;
                     _preview.Cols = 1;
                     _preview.Rows = 1;
-                    _preview.ZoomMode = ZoomModeEnum.PageWidth;
+                    _preview.ZoomMode = ZoomModeEnum.WholePage;
                 }
             }
             else if (item == rbtnZoomTwoPages)
