@@ -41,7 +41,7 @@ static class Ui
         Drag(f, x, y, x, y);
     }
 
-    static void Mouse(Control c, string method, int x, int y)
+    public static void Mouse(Control c, string method, int x, int y)
     {
         typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance)
             .Invoke(c, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });

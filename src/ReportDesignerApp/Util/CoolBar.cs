@@ -26,9 +26,9 @@ namespace ReportDesignerApp.Util
 		{
 			// enumerate child controls, look for toolbars
 			_childList = new ArrayList();
-			// One static grip button is shared by every CoolBar and inserted twice into each
-			// toolbar. Its Separator style is the marker used below to recognise toolbars that
-			// already have their grip pair.
+			// One static grip button holds the Separator style of the grips. Each toolbar gets two
+			// grip buttons of its own in that style, the marker used below to recognise toolbars
+			// that already have their grip pair.
 			if (_btnGrip == null)
 			{
 				_btnGrip = new ToolBarButton();
@@ -53,8 +53,8 @@ namespace ReportDesignerApp.Util
 					{
 						// Insert only when the first two buttons are not both separators. This
 						// way, calling EndInit again does not stack extra grips.
-						tb.Buttons.Insert(0, _btnGrip);
-						tb.Buttons.Insert(1, _btnGrip);
+						tb.Buttons.Insert(0, new ToolBarButton { Style = _btnGrip.Style });
+						tb.Buttons.Insert(1, new ToolBarButton { Style = _btnGrip.Style });
 					}
 
 					// create a child descriptor
@@ -84,6 +84,7 @@ namespace ReportDesignerApp.Util
 
 		protected override void OnMouseMove(MouseEventArgs e)
 		{
+			base.OnMouseMove(e);
 			if (_dragging != null)
 			{
 				// A move with no button pressed means the button was released, which ends the
@@ -107,6 +108,18 @@ namespace ReportDesignerApp.Util
 					}
 				}
 			}
+		}
+
+		protected override void OnMouseUp(MouseEventArgs e)
+		{
+			// Releasing the button ends the drag, and the layout hides the expanded drag bar again.
+			if (_dragging != null)
+			{
+				_dragging = null;
+				Cursor = Cursors.Default;
+				AdjustLayout();
+			}
+			base.OnMouseUp(e);
 		}
 
 		private void toolBar_MouseDown(object sender, MouseEventArgs e)
@@ -172,6 +185,7 @@ namespace ReportDesignerApp.Util
 				if (tb.Visible)
 				{
 					// select the separator we should show (first or second)
+					tb.Buttons[1].Visible = tb == _dragging;
 					child._newBand = true;
 
 					// ... and the toolbar position
