@@ -88,6 +88,7 @@ namespace C1.Design
 					context.OnComponentChanged();
 			}
 
+			frm.Dispose();
 			return value;
 		}
 

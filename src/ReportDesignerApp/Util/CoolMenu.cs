@@ -336,6 +336,7 @@ namespace ReportDesignerApp.Util
 			// HotkeyPrefix.Show matches the drawing code, so '&' is measured as an underline and
 			// not as a character.
 			e.ItemWidth = (int)(e.Graphics.MeasureString(text, _font, new PointF(0, 0), sf).Width);
+			sf.Dispose();
 
 			// room for icons
 			if (!isTop)
@@ -512,10 +513,10 @@ namespace ReportDesignerApp.Util
 		internal void _clickMenu(object sender, EventArgs e)
 		{
 			// update toolbar to reflect new state
-			if (sender is MenuItem && _menuMap != null)
+			if (sender is MenuItem)
 			{
 				MenuItem mi = sender as MenuItem;
-				ToolBarButton tb = (ToolBarButton)_menuMap[mi];
+				ToolBarButton tb = _menuMap != null ? (ToolBarButton)_menuMap[mi] : null;
 				if (tb != null && tb.Style == ToolBarButtonStyle.ToggleButton)
 				{
 					// Only toggle buttons flip. The next popup reads Pushed back into Checked,
