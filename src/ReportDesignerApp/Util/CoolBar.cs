@@ -93,6 +93,7 @@ namespace ReportDesignerApp.Util
 				{
 					_dragging = null;
 					Cursor = Cursors.Default;
+					AdjustLayout();
 				}
 				else
 				{
