@@ -11,8 +11,12 @@ if (dpkg-query -W -f='${Status}\n' $pkgs 2>&1 || true) | grep -qv '^install ok i
 fi
 
 # Mono's printing needs a printer: start cupsd and add a PDF printer as the default when there is none.
-pgrep -x cupsd >/dev/null || cupsd
-for i in $(seq 50); do lpstat -r 2>/dev/null | grep -q 'is running' && break; sleep 0.2; done
+# A cupsd that is still ending, or one that ends while starting, is started again.
+for i in $(seq 150); do
+    lpstat -r 2>/dev/null | grep -q 'is running' && break
+    pgrep -x cupsd >/dev/null || cupsd
+    sleep 0.2
+done
 if ! lpstat -d 2>/dev/null | grep -q 'destination:'; then
     lpadmin -p PDF -E -v cups-pdf:/ -m lsb/usr/cups-pdf/CUPS-PDF_opt.ppd
     lpadmin -d PDF
